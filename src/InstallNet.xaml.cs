@@ -1,0 +1,16 @@
+using System.Windows;
+using GHIElectronics.Endpoint.Config.Properties;
+
+namespace GHIElectronics.Endpoint.Config
+{
+    public partial class InstallNet
+    {
+        /// <summary>
+        /// Its layout is an empty grid. It has no behaviour beyond being shown.
+        /// </summary>
+        public InstallNet()
+        {
+            InitializeComponent();
+        }
+    }
+}
