@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using GHIElectronics.Endpoint.Config.Properties;
 using Window = System.Windows.Window;
 
 namespace GHIElectronics.Endpoint.Config

@@ -27,7 +27,7 @@ namespace GHIElectronics.Endpoint.Config
 
             // Reassigning ItemsSource after Add or Remove raises this event. That marks the data
             // as changed and enables OK.
-            envListView.Items.CollectionChanged += EnviromentSetting_CollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)envListView.Items).CollectionChanged += EnviromentSetting_CollectionChanged;
             this.Closing += EnviromentSetting_Closing;
 
             // OK stays disabled until the list has been edited at least once.

@@ -1,5 +1,4 @@
 using System.Windows;
-using GHIElectronics.Endpoint.Config.Properties;
 
 namespace GHIElectronics.Endpoint.Config
 {

@@ -1,0 +1,40 @@
+using System;
+using Renci.SshNet;
+
+namespace GHIElectronics.Endpoint.Config
+{
+	/// <summary>
+	/// SSH connection to the device, opened by the constructor
+	/// </summary>
+	public class DeviceConnection
+	{
+		public string Host { get; }
+		public string Username { get; }
+		public string Password { get; }
+
+		public readonly SshClient sshClient;
+
+		public bool IsConnected => this.sshClient.IsConnected;
+
+		/// <summary>
+		/// Connects to the device at port, its address, on SSH's port 22. A failed attempt leaves
+		/// the connection unconnected instead of throwing.
+		/// </summary>
+		public DeviceConnection(string port, string username, string password, string dns)
+		{
+			this.Host = port;
+			this.Username = username;
+			this.Password = password;
+
+			this.sshClient = new SshClient(port, 22, username, password);
+
+			try
+			{
+				this.sshClient.Connect();
+			}
+			catch (Exception)
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,23 @@
+#!/usr/bin/env bash
+# Stand-in for the device: the real device is a small Linux board reached over SSH. Here
+# Debian's real OpenSSH server on this machine's loopback plays it, with a login user and
+# password from the settings below. Run as root; a server already running is left as it is.
+set -eu
+
+DEVICE_HOST=${DEVICE_HOST:-127.0.0.1}
+DEVICE_USER=${DEVICE_USER:-endpoint}
+DEVICE_PASSWORD=${DEVICE_PASSWORD:-endpoint}
+
+if [ ! -x /usr/sbin/sshd ]; then
+	apt-get update -q
+	DEBIAN_FRONTEND=noninteractive apt-get install -y -q openssh-server
+fi
+
+id "$DEVICE_USER" >/dev/null 2>&1 || useradd -m -s /bin/bash "$DEVICE_USER"
+echo "$DEVICE_USER:$DEVICE_PASSWORD" | chpasswd
+
+if ! pgrep -x sshd >/dev/null; then
+	mkdir -p /run/sshd
+	ssh-keygen -A
+	/usr/sbin/sshd -o ListenAddress="$DEVICE_HOST" -o Port=22 -o PasswordAuthentication=yes
+fi
