@@ -114,11 +114,11 @@ namespace GHIElectronics.Endpoint.Config
                     this.LogoBpc = 0;
                 }
 
-                // GetPin shows its own message on bad text and returns -1 rather than throwing.
+                // GetPin shows its own message on bad text and returns -1, which blocks the upload.
                 this.logoBacklight = this.GetPin(this.TextboxScreenConfigPin.Text);
 
-                // Upload goes ahead only when the path names an existing file.
-                this.canUpdate = this.TextboxLogoFilePath.Text != string.Empty && File.Exists(this.TextboxLogoFilePath.Text);
+                // Upload goes ahead only with a valid pin and when the path names an existing file.
+                this.canUpdate = this.logoBacklight >= 0 && this.TextboxLogoFilePath.Text != string.Empty && File.Exists(this.TextboxLogoFilePath.Text);
             }
             catch
             {
@@ -181,7 +181,7 @@ namespace GHIElectronics.Endpoint.Config
             }
             else
             {
-                // The file exists here, so canUpdate was false because a value failed to parse.
+                // The file exists here, so canUpdate was false because a value or the pin was invalid.
                 _ = MessageBox.Show("Setting values invalid.", "Logo", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
