@@ -16,7 +16,8 @@ fi
 id "$DEVICE_USER" >/dev/null 2>&1 || useradd -m -s /bin/bash "$DEVICE_USER"
 echo "$DEVICE_USER:$DEVICE_PASSWORD" | chpasswd
 
-if ! pgrep -x sshd >/dev/null; then
+# A server already answering on DEVICE_HOST port 22 is left as it is.
+if ! (exec 3<>"/dev/tcp/$DEVICE_HOST/22") 2>/dev/null; then
 	mkdir -p /run/sshd
 	ssh-keygen -A
 	/usr/sbin/sshd -o ListenAddress="$DEVICE_HOST" -o Port=22 -o PasswordAuthentication=yes
