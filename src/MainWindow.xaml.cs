@@ -18,7 +18,6 @@ namespace GHIElectronics.Endpoint.Config
 
 		private readonly ConnectionManager connectionManager = new ConnectionManager();
 		private DeviceConnection connection = null;
-		private Device device = null;
 
 		public MainWindow()
 		{
@@ -51,8 +50,8 @@ namespace GHIElectronics.Endpoint.Config
 
 			// "6.1.0-28-arm64" gives version 6.1.0.
 			var version = this.Run("uname -r").Trim().Split('-')[0];
-			this.device = new Device(this.Run("hostname").Trim(), new Firmware(Version.Parse(version)));
-			this.DeviceLabel.Content = this.device.Name + ", firmware " + this.device.Firmware.Version;
+			var device = new Device(this.Run("hostname").Trim(), new Firmware(Version.Parse(version)));
+			this.DeviceLabel.Content = device.Name + ", firmware " + device.Firmware.Version;
 		}
 
 		private string Run(string command)
