@@ -9,10 +9,10 @@ namespace GHIElectronics.Endpoint.Config
     public partial class EnviromentSetting
     {
         /// <summary>
-        /// The caller's list, held by reference. Add and Remove change it in place, and EnvList
-        /// returns this same instance.
+        /// The caller's list, held by reference, or a new empty list when the caller passes null.
+        /// Add and Remove change it in place, and EnvList returns this same instance.
         /// </summary>
-        private List<Env> envList;
+        private List<Env> envList = new List<Env>();
         private bool dataContextChanged;
 
         public EnviromentSetting(List<Env> list)

@@ -131,18 +131,18 @@ namespace GHIElectronics.Endpoint.Config
                 {
                     // System.Drawing loads the file. Its bytes are then decoded again by
                     // SkiaSharp.
-                    var image = System.Drawing.Image.FromFile(this.TextboxLogoFilePath.Text);
+                    using var image = System.Drawing.Image.FromFile(this.TextboxLogoFilePath.Text);
                     var info = new SKImageInfo(image.Width, image.Height);
-                    var bitmap = SKBitmap.Decode(ImageToByteArray(image), info);
+                    using var bitmap = SKBitmap.Decode(ImageToByteArray(image), info);
                     var newinfo = new SKImageInfo(this.LogoWidth, this.LogoHeight);
                     // Scaled to exactly LogoWidth x LogoHeight, so the aspect ratio is not kept.
-                    var resizedBitmap = bitmap.Resize(newinfo, SKFilterQuality.Low);
+                    using var resizedBitmap = bitmap.Resize(newinfo, SKFilterQuality.Low);
                     // RGB565 uses 2 bytes per pixel, written raw with no header. For 480x272 that
                     // is 480 * 272 * 2 = 261,120 bytes.
-                    var convertBitmap = resizedBitmap.Copy(SKColorType.Rgb565);
+                    using var convertBitmap = resizedBitmap.Copy(SKColorType.Rgb565);
                     using (var stream = new MemoryStream(convertBitmap.Bytes))
                     {
-                        var sftp = new SftpClient(this.connection.Host, this.connection.Username, this.connection.Password);
+                        using var sftp = new SftpClient(this.connection.Host, this.connection.Username, this.connection.Password);
                         sftp.Connect();
                         sftp.ChangeDirectory("/media/");
                         // Replaces any existing /media/logo.bin.
