@@ -146,7 +146,7 @@ namespace GHIElectronics.Endpoint.Config
                         sftp.Connect();
                         sftp.ChangeDirectory("/media/");
                         // Replaces any existing /media/logo.bin.
-                        sftp.UploadFile(stream, $"logo.bin", true);
+                        sftp.UploadFile(stream, "logo.bin", true);
                         sftp.Disconnect();
                         sftp.Dispose();
                     }
@@ -163,7 +163,7 @@ namespace GHIElectronics.Endpoint.Config
 
                     // Success is reported whatever the command prints. Only an exception reaches
                     // the failure message.
-                    var result = this.connection.sshClient.CreateCommand("generate_screen_setting.sh " + par).Execute().ToString();
+                    _ = this.connection.sshClient.CreateCommand("generate_screen_setting.sh " + par).Execute();
                     _ = MessageBox.Show("Logo screen enabled.", "Logo", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
                     Close();
@@ -197,7 +197,7 @@ namespace GHIElectronics.Endpoint.Config
                 var newPin = pin.ToUpper();
                 if (newPin[0] == 'P' && newPin[1] >= 'A' && newPin[1] <= 'Z')
                 {
-                    var port = (int)newPin[1] - 'A';
+                    var port = newPin[1] - 'A';
                     newPin = pin.Substring(2, pin.Length - 2);
                     // A suffix that is not a number throws here. The caller's catch turns that
                     // into canUpdate false.
