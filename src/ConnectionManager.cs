@@ -23,9 +23,9 @@ namespace GHIElectronics.Endpoint.Config
 		/// Returns null rather than throwing when the connection does not report IsConnected, so
 		/// callers must check for null before using the result.
 		/// </summary>
-		public DeviceConnection Connect(string port, string username, string password, string dns = "")
+		public DeviceConnection Connect(string host, string username, string password, string dns = "")
 		{
-			DeviceConnection connection = new DeviceConnection(port, username, password, dns);
+			DeviceConnection connection = new DeviceConnection(host, username, password, dns);
 
 			// The connection attempt happens inside the DeviceConnection constructor; only its
 			// resulting state is checked here.

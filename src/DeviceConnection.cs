@@ -17,16 +17,16 @@ namespace GHIElectronics.Endpoint.Config
 		public bool IsConnected => this.sshClient.IsConnected;
 
 		/// <summary>
-		/// Connects to the device at port, its address, on SSH's port 22. A failed attempt leaves
+		/// Connects to the device at host, its address, on SSH's port 22. A failed attempt leaves
 		/// the connection unconnected instead of throwing.
 		/// </summary>
-		public DeviceConnection(string port, string username, string password, string dns)
+		public DeviceConnection(string host, string username, string password, string dns)
 		{
-			this.Host = port;
+			this.Host = host;
 			this.Username = username;
 			this.Password = password;
 
-			this.sshClient = new SshClient(port, 22, username, password);
+			this.sshClient = new SshClient(host, 22, username, password);
 
 			try
 			{
