@@ -13,7 +13,7 @@ namespace GHIElectronics.Endpoint.Config
         /// Add and Remove change it in place, and EnvList returns this same instance.
         /// </summary>
         private List<Env> envList = new List<Env>();
-        private bool dataContextChanged;
+        private bool envListChanged;
 
         public EnviromentSetting(List<Env> list)
         {
@@ -40,20 +40,20 @@ namespace GHIElectronics.Endpoint.Config
         /// </summary>
         private void EnviromentSetting_Closing(object? sender, CancelEventArgs? e)
         {
-            if (this.dataContextChanged == true)
+            if (this.envListChanged == true)
             {
                 var result = MessageBox.Show("Environment variables changed. Do you want to update the device?", "Environment variables", MessageBoxButton.YesNo, MessageBoxImage.Question);
                 if (result == MessageBoxResult.Yes)
                 {
                     this.DoUpdate = true;
-                    this.dataContextChanged = false;
+                    this.envListChanged = false;
                 }
             }
         }
 
         private void EnviromentSetting_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs? e)
         {
-            this.dataContextChanged = true;
+            this.envListChanged = true;
 
             ButtonOK.IsEnabled = true;
         }
@@ -100,7 +100,7 @@ namespace GHIElectronics.Endpoint.Config
         {
             this.DoUpdate = true;
             // Cleared so the Closing handler does not ask a second time.
-            this.dataContextChanged = false;
+            this.envListChanged = false;
 
             Close();
         }
