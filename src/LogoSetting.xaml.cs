@@ -148,7 +148,6 @@ namespace GHIElectronics.Endpoint.Config
                         // Replaces any existing /media/logo.bin.
                         sftp.UploadFile(stream, "logo.bin", true);
                         sftp.Disconnect();
-                        sftp.Dispose();
                     }
 
                     // The device command receives these 18 values in this order. Keep it in step
