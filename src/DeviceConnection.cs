@@ -14,7 +14,7 @@ namespace GHIElectronics.Endpoint.Config
 
 		public readonly SshClient sshClient;
 
-		public bool IsConnected => this.sshClient.IsConnected;
+		public bool IsConnected => this.sshClient != null && this.sshClient.IsConnected;
 
 		/// <summary>
 		/// Connects to the device at host, its address, on SSH's port 22. A failed attempt leaves
@@ -26,10 +26,9 @@ namespace GHIElectronics.Endpoint.Config
 			this.Username = username;
 			this.Password = password;
 
-			this.sshClient = new SshClient(host, 22, username, password);
-
 			try
 			{
+				this.sshClient = new SshClient(host, 22, username, password);
 				this.sshClient.Connect();
 			}
 			catch (Exception)

@@ -48,8 +48,8 @@ namespace GHIElectronics.Endpoint.Config
 				return;
 			}
 
-			// "6.1.0-28-arm64" gives version 6.1.0.
-			var version = this.Run("uname -r").Trim().Split('-')[0];
+			// "6.1.0-28-arm64" gives version 6.1.0, and "6.12.48+deb13-arm64" gives 6.12.48.
+			var version = this.Run("uname -r").Trim().Split('-', '+')[0];
 			var device = new Device(this.Run("hostname").Trim(), new Firmware(Version.Parse(version)));
 			this.DeviceLabel.Content = device.Name + ", firmware " + device.Firmware.Version;
 		}

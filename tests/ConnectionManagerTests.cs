@@ -23,9 +23,10 @@ namespace GHIElectronics.Endpoint.Config.Tests
         }
 
         [Fact]
-        public void ConnectWithWrongPasswordGivesNull()
+        public void ConnectWithWrongPasswordOrEmptyUserGivesNull()
         {
             Assert.Null(new ConnectionManager().Connect(Host, User, Password + "-wrong"));
+            Assert.Null(new ConnectionManager().Connect(Host, "", Password));
         }
     }
 }
